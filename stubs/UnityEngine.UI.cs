@@ -32,7 +32,12 @@ namespace UnityEngine.UI
         public string text
         {
             get => _text;
-            set { _text = value; Invoke(); }
+            set
+            {
+                if (_text == value) return;
+                _text = value;
+                Invoke();
+            }
         }
     }
 }
