@@ -26,7 +26,7 @@ namespace UnityEngine
 
         public static void Destroy(GameObject o) => SceneManager.destroyQueue.Add(o);
         public static void DontDestroyOnLoad(GameObject o) => o.keep = true;
-        public static T FindObjectOfType<T>() where T : Object => GameObject.Live().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => GameObject.LiveComponents<T>().FirstOrDefault();
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
@@ -86,6 +86,7 @@ namespace UnityEngine
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public static GameObject Find(string name) => Live().FirstOrDefault(g => g.name == name);
         internal static List<GameObject> Live() => scene.Where(g => g && g.activeInHierarchy).ToList();
+        internal static List<T> LiveComponents<T>() => Live().SelectMany(g => g.components).OfType<T>().ToList();
     }
 
     public class Component : Object
@@ -251,7 +252,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Collider2D OverlapPoint(Vector2 point) => GameObject.Live().SelectMany(g => g.components).OfType<Collider2D>().FirstOrDefault(c =>
+        public static Collider2D OverlapPoint(Vector2 point) => GameObject.LiveComponents<Collider2D>().FirstOrDefault(c =>
             Math.Abs(point.x - c.transform.position.x) * 2 <= c.size.x * Math.Abs(c.transform.localScale.x) &&
             Math.Abs(point.y - c.transform.position.y) * 2 <= c.size.y * Math.Abs(c.transform.localScale.y));
     }
@@ -339,7 +340,7 @@ namespace UnityEngine.SceneManagement
             starting.Clear();
             foreach (var m in newComponents.Where(m => m)) m.Call("Awake");
             foreach (var m in newComponents.Where(m => m)) { m.Call("Start"); m.started = true; }
-            foreach (var m in GameObject.Live().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (var m in GameObject.LiveComponents<MonoBehaviour>())
                 if (m && m.started && m.gameObject.activeInHierarchy) m.Call("Update");
             foreach (var r in routines.ToList())
             {
