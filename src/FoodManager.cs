@@ -190,13 +190,14 @@ public class FoodManager : MonoBehaviour
 
 
         // Hunger falls 100 points over 4 days, about 1 point per 3456 s. Example: 70 saved, 1 day
-        // passed gives 70 - 25 = 45. The time is stamped again only when the value changes, so
-        // part-point remainders keep building up.
+        // passed gives 70 - 25 = 45. The time is stamped again only when the value changes, and
+        // back by the part-point remainder, so remainders keep building up.
         int hungry = savedHungry - (int)(passedSec / _getDeathHungrySeconds() * 100);
         hungry = Mathf.Max(hungry, 0);
         if (hungry != savedHungry)
         {
             _setSavedHungryParam(hungry);
+            PlayerPrefs.SetString(lastHungryParamUpdateDateSaveKey, System.DateTime.Now.AddSeconds(-(passedSec % (_getDeathHungrySeconds() / 100))).ToBinary().ToString());
         }
 
         return hungry;

@@ -80,11 +80,13 @@ public class ServerNotice : MonoBehaviour
         string serverNoticeUrl = Define.SERVER_NOTICE_URL + "&lang=" + StringMasterManager.Instance.GetCurrentLangName();
         WWW www = new WWW(serverNoticeUrl);
         yield return www;
-        // Network errors and non-JSON replies both become an empty list, so the callback always
-        // runs.
+        // Network errors, non-JSON replies and JSON that is not a list of notices (an error object)
+        // all become an empty list, so the callback always runs.
         if (www.error == null && IsJson(www.text))
         {
-            serverNoticeData[] dataList = JsonMapper.ToObject<serverNoticeData[]>(www.text);
+            serverNoticeData[] dataList;
+            try { dataList = JsonMapper.ToObject<serverNoticeData[]>(www.text); }
+            catch (Exception e) { Debug.Log(e.Message); dataList = new serverNoticeData[0]; }
             callback(dataList);
         }
         else
