@@ -137,17 +137,17 @@ public class FoodManager : MonoBehaviour
         // A fresh install starts at 70.
         return PlayerPrefs.GetInt(hungryParamSaveKey, 70);
     }
-    void _setSavedHungryParam(int num)
+    void _setSavedHungryParam(int num, double keptSec = 0)
     {
 
-        // Saving also stamps the current time, which restarts the decay from this value.
+        // Saving also stamps the current time, less keptSec, which restarts the decay from this value.
         num =(int)Mathf.Clamp(num, 0, 100);
         PlayerPrefs.SetInt(hungryParamSaveKey, num);
-        _updateLastHungryParamUpdateDateString();
+        _updateLastHungryParamUpdateDateString(keptSec);
     }
-    void _updateLastHungryParamUpdateDateString()
+    void _updateLastHungryParamUpdateDateString(double keptSec = 0)
     {
-        var now = System.DateTime.Now;
+        var now = System.DateTime.Now.AddSeconds(-keptSec);
 
 
         // DateTime.ToBinary keeps the Kind, so FromBinary restores the same local time.
@@ -196,8 +196,7 @@ public class FoodManager : MonoBehaviour
         hungry = Mathf.Max(hungry, 0);
         if (hungry != savedHungry)
         {
-            _setSavedHungryParam(hungry);
-            PlayerPrefs.SetString(lastHungryParamUpdateDateSaveKey, System.DateTime.Now.AddSeconds(-(passedSec % (_getDeathHungrySeconds() / 100))).ToBinary().ToString());
+            _setSavedHungryParam(hungry, passedSec % (_getDeathHungrySeconds() / 100));
         }
 
         return hungry;
