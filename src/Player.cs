@@ -131,10 +131,7 @@ public class Player : MonoBehaviour
         if (isMoveToTapPos)
         {
 
-            float _speed = foodMoveSpeed;
-
-
-            transform.position = (Vector2)Vector2.MoveTowards(transform.position, goalPos, _speed * Time.deltaTime);
+            transform.position = Vector2.MoveTowards(transform.position, goalPos, foodMoveSpeed * Time.deltaTime);
             if (Vector2.Distance(transform.position, goalPos) <= 0.1f)
             {
                 isMoveToTapPos = false;
@@ -150,7 +147,7 @@ public class Player : MonoBehaviour
             }
 
 
-            transform.position = (Vector2)Vector2.MoveTowards(transform.position, goalPos, _speed * Time.deltaTime);
+            transform.position = Vector2.MoveTowards(transform.position, goalPos, _speed * Time.deltaTime);
 
 
             // While chasing food, arrival is decided by the food's own contact check, not by this
@@ -237,7 +234,6 @@ public class Player : MonoBehaviour
 
 
         // ランダムに次の移動先を指定
-        float y = transform.localScale.y * 1f / 2;
         float randomX;
         float randomY;
 
