@@ -91,8 +91,7 @@ public class GrowManager : MonoBehaviour
         }
 
         player.transform.localScale = new Vector3(adjustedScaleX, scale, scale);
-        string sizeString = _getSizeText(size);
-        sizeText.text = sizeString;
+        sizeText.text = _getSizeText(size);
         // The pool button appears once the on-screen scale reaches 6, and the scale drops after
         // each pool level up.
         poolChangeButton.gameObject.SetActive(scale >= poolChangeCondSize);
@@ -155,8 +154,7 @@ public class GrowManager : MonoBehaviour
     {
         // Growth is linear: 5 size units per 365 days, about 0.0137 per day, added on top of
         // defaultSize 1.
-        double size = (double)((sec / 86400) * ((poolChangeCondSize - defaultSize) / 365f));
-        return size;
+        return (sec / 86400) * ((poolChangeCondSize - defaultSize) / 365f);
     }
 
 
@@ -168,8 +166,7 @@ public class GrowManager : MonoBehaviour
     string _getSizeText(double size)
     {
         // 1 size unit shows as 5 cm, with six decimals so small daily growth is visible.
-        string sizeText = (size * 5).ToString("N6") + "cm";
-        return sizeText;
+        return (size * 5).ToString("N6") + "cm";
     }
 
     int _getPoolLv()
@@ -177,7 +174,7 @@ public class GrowManager : MonoBehaviour
         return PlayerPrefs.GetInt(poolLvSaveStringKey, 0);
     }
 
-    void _resrtPoolLv()
+    void _resetPoolLv()
     {
         PlayerPrefs.SetInt(poolLvSaveStringKey, 0);
     }
@@ -206,7 +203,7 @@ public class GrowManager : MonoBehaviour
     public void reset()
     {
         timeManager.reset();
-        _resrtPoolLv();
+        _resetPoolLv();
     }
 
 
