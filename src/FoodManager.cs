@@ -88,7 +88,7 @@ public class FoodManager : MonoBehaviour
         // y.
         Vector2 pos = new Vector2(Random.Range(-3.0f, 3.0f), 6);
         
-        GameObject obj = Instantiate(foodPrefab, pos, transform.rotation) as GameObject;
+        GameObject obj = Instantiate(foodPrefab, pos, transform.rotation);
 
         iTween.MoveTo(obj, iTween.Hash("y", Random.Range(-2.5f, 2.4f), "easeType", "linear", "speed", 15));
 

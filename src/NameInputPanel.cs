@@ -9,8 +9,7 @@ public class NameInputPanel : MonoBehaviour
 
     void Start()
     {
-        string nameWithUserId = FindObjectOfType<Player>().GetPlayerName();
-        inputField.text = nameWithUserId;
+        inputField.text = FindObjectOfType<Player>().GetPlayerName();
     }
 
     public void OnTextChange()

@@ -92,8 +92,7 @@ public class ServerNotice : MonoBehaviour
         else
         {
             Debug.Log(www.error);
-            serverNoticeData[] emptyDataList = new serverNoticeData[0]; 
-            callback(emptyDataList);
+            callback(new serverNoticeData[0]);
         }
     }
 
